@@ -39,7 +39,7 @@ public static class Scenes {
 		GameObject player = new GameObject("player") { tag = "Player", layer = 8 };
 		player.transform.position = new Vector3(0, 0.4f, 0);
 		player.AddComponent<Rigidbody>();
-		player.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+		player.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.6f, 0.8f);
 		RPGstuff stats = player.AddComponent<RPGstuff>();
 		stats.MaxHP = 30;
 		stats.attack = 3;
@@ -93,8 +93,9 @@ public static class Scenes {
 		creator.carreaux = new[] { new Material("dalles"), new Material("pierres") };
 
 		GameObject enemy = Prefab("ennemy", "ennemy");
+		enemy.layer = 9;
 		enemy.AddComponent<Rigidbody>();
-		Box(enemy, new Vector3(0.8f, 0.5f, 0.8f), false).center = new Vector3(0, 0.3f, 0);
+		Box(enemy, new Vector3(1, 0.5f, 1), false).center = new Vector3(0, 0.3f, 0);
 		enemy.AddComponent<RPGstuff>();
 		Ennemy ennemy = enemy.AddComponent<Ennemy>();
 		ennemy.bar = Prefab("label", "Untagged");
@@ -107,6 +108,7 @@ public static class Scenes {
 		creator.badies = new[] { enemy };
 
 		creator.chest = Prefab("chest", "Untagged");
+		creator.chest.layer = 9;
 		Box(creator.chest, new Vector3(0.8f, 0.5f, 0.8f), false).center = new Vector3(0, 0.3f, 0);
 		creator.chest.AddComponent<Animator>().BindEvent("open", "Loot");
 		creator.chest.AddComponent<Chest>().Loots = loots;

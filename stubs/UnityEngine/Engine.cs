@@ -27,6 +27,7 @@ namespace UnityEngine {
 			objects.Clear();
 			destroying.Clear();
 			PlayerPrefs.prefs.Clear();
+			Input.held.Clear();
 			Physics.Reset();
 			Time.timeScale = 1;
 			pending = -1;
@@ -42,12 +43,12 @@ namespace UnityEngine {
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			time += Time.deltaTime;
 			realTime += seconds;
-			Physics.Step();
 			List<MonoBehaviour> scripts = Object.FindObjectsOfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour b in scripts.Where(b => b.enabled && !b.started)) {
 				b.started = true;
 				Call(b, "Start");
 			}
+			Physics.Step();
 			foreach (MonoBehaviour b in scripts.Where(b => b.enabled && b.started)) {
 				Call(b, "Update");
 			}
