@@ -81,16 +81,22 @@ namespace UnityEngine {
 						continue;
 					}
 					Vector3 from = t.position;
-					t.position = from + step;
-					Dictionary<Collider, int> after = Touching(own, solids);
-					List<KeyValuePair<Collider, int>> hits = after.Where(p => !touching.ContainsKey(p.Key)).ToList();
-					foreach (KeyValuePair<Collider, int> hit in hits) {
-						Contact(now, own, hit.Key, hit.Value);
-					}
-					if (hits.Count > 0) {
-						t.position = from;
-					} else {
+					for (Vector3 part = step; part.magnitude > 0.001f; part = part / 2) {
+						t.position = from + part;
+						Dictionary<Collider, int> after = Touching(own, solids);
+						List<KeyValuePair<Collider, int>> hits = after.Where(p => !touching.ContainsKey(p.Key)).ToList();
+						foreach (KeyValuePair<Collider, int> hit in hits) {
+							Contact(now, own, hit.Key, hit.Value);
+						}
+						if (hits.Count > 0) {
+							t.position = from;
+							continue;
+						}
 						touching = after;
+						if (part == step) {
+							break;
+						}
+						from = t.position;
 					}
 				}
 				foreach (KeyValuePair<Collider, int> p in touching) {
