@@ -44,6 +44,10 @@ static void Show() {
 		Console.WriteLine(Shown("OverText"));
 		return;
 	}
+	if (Time.timeSinceLevelLoad == 0) {
+		Console.WriteLine("(loading)");
+		return;
+	}
 	Mover mover = GameObject.Find("player").GetComponent<Mover>();
 	if (mover.gReady.enabled) {
 		Console.WriteLine($"** {mover.gReady.text} **");
@@ -60,7 +64,7 @@ static void Show() {
 	foreach (Transform t in near) {
 		Vector3 d = t.position - p;
 		Text label = t.GetComponent<RPGstuff>()?.hpBar;
-		Console.WriteLine($"  {t.gameObject.name} {d.x:+0.0;-0.0} {d.z:+0.0;-0.0}{(label ? $" [{label.text}, {t.GetComponent<RPGstuff>().status.text}]" : "")}");
+		Console.WriteLine($"  {t.gameObject.name} {System.Math.Round(d.x, 1):+0.0;-0.0;0.0} {System.Math.Round(d.z, 1):+0.0;-0.0;0.0}{(label ? $" [{label.text}, {t.GetComponent<RPGstuff>().status.text}]" : "")}");
 	}
 }
 
