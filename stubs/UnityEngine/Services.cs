@@ -73,15 +73,18 @@ namespace UnityEngine {
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) {
 				Collider own = body.GetComponent<Collider>();
 				Transform t = body.transform;
-				List<Collider> solids = colliders.Where(c => c.gameObject != body.gameObject && !c.isTrigger && own && own.enabled && !own.isTrigger).ToList();
-				Dictionary<Collider, int> touching = Touching(own, solids);
 				Vector3 d = body.isKinematic ? Vector3.zero : body.velocity * Time.deltaTime;
+				if (!own || !own.enabled) {
+					t.position += d;
+					continue;
+				}
+				List<Collider> others = colliders.Where(c => c.gameObject != body.gameObject).ToList();
+				List<Collider> solids = own.isTrigger ? new List<Collider>() : others.Where(c => !c.isTrigger).ToList();
+				Dictionary<Collider, int> touching = Touching(own, solids);
 				foreach (Vector3 step in new[] { new Vector3(d.x, 0, 0), new Vector3(0, d.y, 0), new Vector3(0, 0, d.z) }) {
-					if (step.magnitude == 0) {
-						continue;
-					}
 					Vector3 from = t.position;
-					for (Vector3 part = step; part.magnitude > 0.001f; part = part / 2) {
+					Vector3 part = step;
+					for (int i = 0; i < 8 && step.magnitude > 0; i++, part = part / 2) {
 						t.position = from + part;
 						Dictionary<Collider, int> after = Touching(own, solids);
 						List<KeyValuePair<Collider, int>> hits = after.Where(p => !touching.ContainsKey(p.Key)).ToList();
@@ -93,7 +96,7 @@ namespace UnityEngine {
 							continue;
 						}
 						touching = after;
-						if (part == step) {
+						if (i == 0) {
 							break;
 						}
 						from = t.position;
@@ -102,7 +105,7 @@ namespace UnityEngine {
 				foreach (KeyValuePair<Collider, int> p in touching) {
 					Contact(now, own, p.Key, p.Value);
 				}
-				foreach (Collider c in colliders.Where(c => c.isTrigger && c.gameObject != body.gameObject && own && own.enabled && own.Touches(c) > 0)) {
+				foreach (Collider c in others.Where(c => c.isTrigger && own.Touches(c) > 0)) {
 					inside.Add((own, c));
 					inside.Add((c, own));
 				}
