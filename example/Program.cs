@@ -30,7 +30,7 @@ while (!Engine.quit && (line = Console.ReadLine()) != null) {
 		Console.WriteLine("commands: left, right, up, down [frames], e, space, esc, wait [frames]");
 		continue;
 	}
-	int frames = keys.Length == 1 && keys[0] < KeyCode.LeftArrow ? 1 : words.Length > 1 ? int.Parse(words[1]) : 10;
+	int frames = words[0] is "e" or "space" or "esc" ? 1 : words.Length > 1 ? int.Parse(words[1]) : 10;
 	for (int i = 0; i < frames && !Engine.quit; i++) {
 		Engine.Frame(1 / 60f, keys);
 	}

@@ -28,7 +28,7 @@ public class Jobs {
 		Assert.Equal(3, All<Ennemy>().Length);
 		Assert.Equal(2, All<Chest>().Length);
 		Assert.Single(All<NextLevel>());
-		Assert.Contains(GameObject.Find("Dungeon").GetComponent<MeshCollider>(), Physics.OverlapBox(Player.transform.position - new Vector3(0, 0.4f, 0), new Vector3(0.1f, 0.01f, 0.1f), Quaternion.identity, 1));
+		Assert.Contains(dungeon.GetComponent<MeshCollider>(), Physics.OverlapBox(Player.transform.position - new Vector3(0, 0.4f, 0), new Vector3(0.1f, 0.01f, 0.1f), Quaternion.identity, 1));
 		Assert.Empty(All<Trap>());
 		Assert.True(All<SpriteRenderer>().Count(s => s.gameObject.name == "torch(Clone)") > 0);
 		Level(1, 4);
