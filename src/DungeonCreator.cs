@@ -79,7 +79,7 @@ public class DungeonCreator : MonoBehaviour {
 				CreateFace (mesh, i, Matrix4x4.TRS (Vector3.zero, Quaternion.Euler (90f, 0f, 0f), Vector3.one), new Vector2 (0, 0), new Vector2 (0.46875f, 1f), size, new Vector3 (z*size, f*size, 0));
 				i++;
 				if (z > x + 1 && z < width + x - 2 && f > y + 1 && f < height + y - 2 && Random.Range (0, 8) == 6) {
-					GameObject g = Instantiate (badies [Random.Range (0, badies.Length - 1)], new Vector3 (z * size, 0.05f, f * size), Quaternion.identity) as GameObject;
+					GameObject g = Instantiate (badies [Random.Range (0, badies.Length)], new Vector3 (z * size, 0.05f, f * size), Quaternion.identity) as GameObject;
 					g.GetComponent<RPGstuff> ().attack = (int)(Random.Range (2, 5) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
 					g.GetComponent<RPGstuff> ().MaxHP = Random.Range (5, 15) * PlayerPrefs.GetInt ("level") / 2;
 					g.GetComponentInChildren<SpriteRenderer> ().color = new Color (Random.Range (45, 100) / 100f, Random.Range (45, 100) / 100f, Random.Range (45, 100) / 100f);

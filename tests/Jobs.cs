@@ -33,6 +33,13 @@ public class Jobs {
 		Assert.True(All<SpriteRenderer>().Count(s => s.gameObject.name == "torch(Clone)") > 0);
 		Level(1, 4);
 		Assert.NotEmpty(All<Trap>());
+		Title(5);
+		Frames(1, KeyCode.E);
+		Frames(1);
+		DungeonCreator creator = GameObject.Find("Dungeon").GetComponent<DungeonCreator>();
+		creator.badies = new[] { creator.badies[0], Engine.Prefab(Object.Instantiate(creator.badies[0])) };
+		Frames(1);
+		Assert.Contains(All<Ennemy>(), e => e.gameObject.name == "ennemy(Clone)(Clone)");
 	}
 
 	[Fact]
