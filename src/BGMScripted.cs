@@ -17,7 +17,7 @@ public class BGMScripted : MonoBehaviour {
 	public void PlaySound()
 	{
 		if (!audioSrc) {
-			audioSrc = (AudioSource)GetComponent<AudioSource>();
+			audioSrc = GetComponent<AudioSource>();
 		}
 		if (!audioSrc.enabled) {
 			return;

@@ -14,7 +14,7 @@ public class Chest : MonoBehaviour {
 	public void Loot(){
 		int zaza = Random.Range (0, Loots.Length + 3);
 		if (zaza < Loots.Length) {
-			GameObject gz = Instantiate (Loots [zaza], transform.position, Quaternion.identity) as GameObject;
+			GameObject gz = Instantiate (Loots [zaza], transform.position, Quaternion.identity);
 			if (gz.GetComponent<Equip> () != null && gz.GetComponent<Equip> ().type == Equip.e_type.SWORD) {
 				gz.GetComponent<Equip> ().attack = (int)(Random.Range (2, 5) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
 				if (Random.Range (0, 600) == 1) {

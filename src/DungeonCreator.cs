@@ -79,7 +79,7 @@ public class DungeonCreator : MonoBehaviour {
 				CreateFace (mesh, i, Matrix4x4.TRS (Vector3.zero, Quaternion.Euler (90f, 0f, 0f), Vector3.one), new Vector2 (0, 0), new Vector2 (0.46875f, 1f), size, new Vector3 (z*size, f*size, 0));
 				i++;
 				if (z > x + 1 && z < width + x - 2 && f > y + 1 && f < height + y - 2 && Random.Range (0, 8) == 6) {
-					GameObject g = Instantiate (badies [Random.Range (0, badies.Length)], new Vector3 (z * size, 0.05f, f * size), Quaternion.identity) as GameObject;
+					GameObject g = Instantiate (badies [Random.Range (0, badies.Length)], new Vector3 (z * size, 0.05f, f * size), Quaternion.identity);
 					g.GetComponent<RPGstuff> ().attack = (int)(Random.Range (2, 5) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
 					g.GetComponent<RPGstuff> ().MaxHP = Random.Range (5, 15) * PlayerPrefs.GetInt ("level") / 2;
 					g.GetComponentInChildren<SpriteRenderer> ().color = new Color (Random.Range (45, 100) / 100f, Random.Range (45, 100) / 100f, Random.Range (45, 100) / 100f);
@@ -138,9 +138,9 @@ public class DungeonCreator : MonoBehaviour {
 			if (a == rooms - 1) {
 				Instantiate (fin, new Vector3 (Random.Range (result.x+2, result.x+size.x-2), 0.1f, Random.Range (result.y+2, result.y+size.y-2)), Quaternion.identity);
 			}
-			aa.Add (new Vector4 ((int)result.x, (int)result.y, (int)size.x, (int)size.y));
+			aa.Add (new Vector4 (result.x, result.y, size.x, size.y));
 			if (a > 0) {
-				CreateCorridor ((int)aa [a - 1].x+1, (int)Random.Range (aa [a - 1].y, (int)aa [a - 1].y + (int)aa [a - 1].w - 1), (int)aa [a].x + (int)aa [a].z - 1, (int)Random.Range (aa [a].y, aa [a].y + aa [a].w - 1), places);
+				CreateCorridor ((int)aa [a - 1].x+1, (int)Random.Range (aa [a - 1].y, aa [a - 1].y + aa [a - 1].w - 1), (int)aa [a].x + (int)aa [a].z - 1, (int)Random.Range (aa [a].y, aa [a].y + aa [a].w - 1), places);
 			}
 		}
 		for (int x = 0; x < rooms*20-1; x++) {

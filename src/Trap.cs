@@ -15,7 +15,7 @@ public class Trap : MonoBehaviour {
 	IEnumerator trapAttack(float delay){
 		while(true){
 			if (Time.timeSinceLevelLoad > 2f) {
-				GameObject pr = Instantiate (projo, new Vector3 (transform.position.x, 0.07f, transform.position.z) + transform.forward, Quaternion.identity) as GameObject;
+				GameObject pr = Instantiate (projo, new Vector3 (transform.position.x, 0.07f, transform.position.z) + transform.forward, Quaternion.identity);
 				pr.GetComponent<EvilProjo> ().dir = transform.forward;
 			}
 			yield return new WaitForSeconds(delay);

@@ -163,7 +163,7 @@ public class Ennemy : MonoBehaviour {
         int r = Random.Range(0, Loots.Length + 3);
         if (r < Loots.Length)
         {
-            GameObject g = Instantiate(Loots[r], transform.position, Quaternion.identity) as GameObject;
+            GameObject g = Instantiate(Loots[r], transform.position, Quaternion.identity);
             if (g.GetComponent<Equip>() != null && g.GetComponent<Equip>().type == Equip.e_type.SWORD)
             {
                 g.GetComponent<Equip>().attack = (int)(Random.Range(2, 5) * Mathf.Pow((PlayerPrefs.GetInt("level") + 2) / 2, 1.5f));

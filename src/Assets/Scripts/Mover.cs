@@ -148,7 +148,7 @@ public class Mover : MonoBehaviour {
 			}
 		}
 		if(Input.GetButtonDown("Jump") && stuff.muni > 0){
-			GameObject go = Instantiate(projo,transform.position+dir*1+Vector3.up*0.05f,Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(projo,transform.position+dir*1+Vector3.up*0.05f,Quaternion.identity);
 			go.GetComponent<Projo>().dir = dir;
 			go.GetComponent<RPGstuff>().attack = stuff.attack;
 			stuff.muni --;
