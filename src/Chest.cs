@@ -12,21 +12,21 @@ public class Chest : MonoBehaviour {
 		
 	}
 	public void Loot(){
-		int zaza = Random.Range (0, Loots.Length + 3);
-		if (zaza < Loots.Length) {
-			GameObject gz = Instantiate (Loots [zaza], transform.position, Quaternion.identity);
-			if (gz.GetComponent<Equip> () != null && gz.GetComponent<Equip> ().type == Equip.e_type.SWORD) {
-				gz.GetComponent<Equip> ().attack = (int)(Random.Range (2, 5) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
+		int r = Random.Range (0, Loots.Length + 3);
+		if (r < Loots.Length) {
+			GameObject g = Instantiate (Loots [r], transform.position, Quaternion.identity);
+			if (g.GetComponent<Equip> () != null && g.GetComponent<Equip> ().type == Equip.e_type.SWORD) {
+				g.GetComponent<Equip> ().attack = (int)(Random.Range (2, 5) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
 				if (Random.Range (0, 600) == 1) {
-					gz.GetComponent<Equip> ().attack = 666;
-					gz.GetComponent<Equip> ().regenHP = 6.66f;
+					g.GetComponent<Equip> ().attack = 666;
+					g.GetComponent<Equip> ().regenHP = 6.66f;
 				}
-			}else if (gz.GetComponent<Equip> () != null) {
-				gz.GetComponent<Equip> ().defense = (int)(Random.Range (1, 3) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
-				gz.GetComponent<Equip> ().maxHP = Random.Range (4 * PlayerPrefs.GetInt ("level"), 7 * PlayerPrefs.GetInt ("level"));
+			}else if (g.GetComponent<Equip> () != null) {
+				g.GetComponent<Equip> ().defense = (int)(Random.Range (1, 3) * Mathf.Pow (PlayerPrefs.GetInt ("level") / 2, 1.5f));
+				g.GetComponent<Equip> ().maxHP = Random.Range (4 * PlayerPrefs.GetInt ("level"), 7 * PlayerPrefs.GetInt ("level"));
 				if (Random.Range (0, 600) == 1) {
-					gz.GetComponent<Equip> ().defense = 666;
-					gz.GetComponent<Equip> ().maxHP = 6666;
+					g.GetComponent<Equip> ().defense = 666;
+					g.GetComponent<Equip> ().maxHP = 6666;
 				}
 			}
 		} else {

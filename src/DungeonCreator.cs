@@ -118,7 +118,7 @@ public class DungeonCreator : MonoBehaviour {
 		Vector2 size = new Vector2(0f,0f);
 		int[,] places = new int[rooms*20, rooms*20];
 
-		List<Vector4> aa = new List<Vector4> ();
+		List<Vector4> roomList = new List<Vector4> ();
 
 		for (int a = 0; a < rooms; a++) {
 			Vector2 result = Vector2.zero;
@@ -138,9 +138,9 @@ public class DungeonCreator : MonoBehaviour {
 			if (a == rooms - 1) {
 				Instantiate (fin, new Vector3 (Random.Range (result.x+2, result.x+size.x-2), 0.1f, Random.Range (result.y+2, result.y+size.y-2)), Quaternion.identity);
 			}
-			aa.Add (new Vector4 (result.x, result.y, size.x, size.y));
+			roomList.Add (new Vector4 (result.x, result.y, size.x, size.y));
 			if (a > 0) {
-				CreateCorridor ((int)aa [a - 1].x+1, (int)Random.Range (aa [a - 1].y, aa [a - 1].y + aa [a - 1].w - 1), (int)aa [a].x + (int)aa [a].z - 1, (int)Random.Range (aa [a].y, aa [a].y + aa [a].w - 1), places);
+				CreateCorridor ((int)roomList [a - 1].x+1, (int)Random.Range (roomList [a - 1].y, roomList [a - 1].y + roomList [a - 1].w - 1), (int)roomList [a].x + (int)roomList [a].z - 1, (int)Random.Range (roomList [a].y, roomList [a].y + roomList [a].w - 1), places);
 			}
 		}
 		for (int x = 0; x < rooms*20-1; x++) {

@@ -18,9 +18,9 @@ public class SoundScript : MonoBehaviour {
 		GetComponent<AudioSource>().clip = ori;
 		GetComponent<AudioSource>().Play();
 	}
-	public void PlayOtherSound(AudioClip lol)
+	public void PlayOtherSound(AudioClip clip)
 	{
-		GetComponent<AudioSource>().clip = lol;
+		GetComponent<AudioSource>().clip = clip;
 		GetComponent<AudioSource>().Play();
 	}
 }

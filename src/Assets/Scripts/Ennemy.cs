@@ -65,7 +65,7 @@ public class Ennemy : MonoBehaviour {
             }
         }
     }
-    void ChangeDir2()
+    void SeekPlayer()
     {
         dir = (GameObject.Find("player").transform.position - transform.position).normalized * speed;
         seeking = true;
@@ -97,7 +97,7 @@ public class Ennemy : MonoBehaviour {
             stun -= Time.deltaTime;
             if (stun <= 0)
             {
-                ChangeDir2();
+                SeekPlayer();
             }
 		}
 	}
@@ -146,7 +146,7 @@ public class Ennemy : MonoBehaviour {
             {
                 Loot();
             }
-            ChangeDir2();
+            SeekPlayer();
             yield return new WaitForSeconds(delay);
         }
     }
