@@ -115,14 +115,13 @@ public class DungeonCreator : MonoBehaviour {
 			gameObject.AddComponent<MeshFilter>();
 		}
 		GetComponent<MeshFilter>().mesh = mesh;
-		Vector2 size = new Vector2(0f,0f);
+		Vector2 size = Vector2.zero;
 		int[,] places = new int[rooms*20, rooms*20];
 
 		List<Vector4> roomList = new List<Vector4> ();
 
 		for (int a = 0; a < rooms; a++) {
-			Vector2 result = Vector2.zero;
-			result = new Vector2 (Random.Range (5, rooms * 10), Random.Range (5, rooms * 10));
+			Vector2 result = new Vector2 (Random.Range (5, rooms * 10), Random.Range (5, rooms * 10));
 			size = new Vector2(Random.Range(5, 10),Random.Range(5, 10));
 			while (checkPlaces (places, result, size)) {
 

@@ -20,10 +20,10 @@ public class Ennemy : MonoBehaviour {
 	void Start () {
         bar = Instantiate(bar);
         bar.transform.SetParent(GameObject.Find("WorldCanvas").transform, false);
-        bar.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0, 0, 0);
+        bar.GetComponent<RectTransform>().localRotation = Quaternion.identity;
         status = Instantiate(bar);
         status.transform.SetParent(GameObject.Find("WorldCanvas").transform, false);
-        status.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0, 0, 0);
+        status.GetComponent<RectTransform>().localRotation = Quaternion.identity;
         gameObject.GetComponent<RPGstuff>().hpBar = bar.GetComponent<Text>();
         gameObject.GetComponent<RPGstuff>().status = status.GetComponent<Text>();
         StartCoroutine(ChangeDir());

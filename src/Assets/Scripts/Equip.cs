@@ -86,7 +86,7 @@ public class Equip : MonoBehaviour {
             GameObject.Find("LootStats").GetComponent<Text>().text = s;
             if (Input.GetButtonDown("Fire1"))
             {
-                Vector4 temp = new Vector4(player.arm[(int)type].x, player.arm[(int)type].y, player.arm[(int)type].z, player.arm[(int)type].w);
+                Vector4 temp = player.arm[(int)type];
                 color = player.armC[(int)type];
                 player.armC[(int)type] = GetComponent<SpriteRenderer>().color;
                 GetComponent<SpriteRenderer>().color = color;

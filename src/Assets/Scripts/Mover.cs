@@ -93,12 +93,12 @@ public class Mover : MonoBehaviour {
 		if(Mathf.Abs(Input.GetAxis("Horizontal"))>0 && Physics.OverlapBox(transform.position + new Vector3((Input.GetAxis("Horizontal")>0)?0.4f:-0.4f,0,0),new Vector3(0.25f,.01f,0.2f),Quaternion.identity,1).Length>0){
 			vitx = (Input.GetAxis("Horizontal")>0)?0.1f:((Input.GetAxis("Horizontal")<0)?-0.1f:0);
 			if(Mathf.Abs(Input.GetAxis("Vertical"))>0){
-				dir = new Vector3(0,0,0);
+				dir = Vector3.zero;
 			}
 		}else if(dirX && Mathf.Abs(Input.GetAxis("Horizontal")) != 1){
 			vitx = 0;
 			if(Mathf.Abs(Input.GetAxis("Vertical"))>0){
-				dir = new Vector3(0,0,0);
+				dir = Vector3.zero;
 			}
 		}else{
 			if(Mathf.Abs(Input.GetAxis("Horizontal"))>0 && dir.z == 0){
