@@ -9,7 +9,7 @@ using static Play;
 // One test a job of the game, driven through the scenes and the frame loop as a player would.
 public class Jobs {
 	[Fact]
-	public void J01_TitleStartsLevel1OnE() {
+	public void TitleStartsLevel1OnE() {
 		Title(1);
 		Frames(1, KeyCode.E);
 		Assert.Equal("chargement...", Hud("OverText"));
@@ -19,7 +19,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J02_DungeonIsGeneratedWithEverythingInIt() {
+	public void DungeonIsGeneratedWithEverythingInIt() {
 		Level(5);
 		GameObject dungeon = GameObject.Find("Dungeon");
 		Assert.True(dungeon.GetComponent<MeshFilter>().mesh.triangles.Length > 1000);
@@ -43,7 +43,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J03_ArrowsMoveTheHeroUntilAWallAndTheCameraFollows() {
+	public void ArrowsMoveTheHeroUntilAWallAndTheCameraFollows() {
 		Level(1);
 		Vector3 start = Player.transform.position;
 		Frames(30, KeyCode.UpArrow);
@@ -60,7 +60,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J04_HudShowsStatsHidesReadyAndRegeneratesByStep() {
+	public void HudShowsStatsHidesReadyAndRegeneratesByStep() {
 		Title(1);
 		Frames(1, KeyCode.E);
 		Frames(2);
@@ -75,7 +75,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J05_SpaceShootsWhileAmmoLastsAndWallsStopTheShot() {
+	public void SpaceShootsWhileAmmoLastsAndWallsStopTheShot() {
 		Level(1);
 		Frames(5, KeyCode.LeftArrow);
 		Frames(1, KeyCode.Space);
@@ -91,7 +91,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J06_EnemiesWanderThenChaseWithALabel() {
+	public void EnemiesWanderThenChaseWithALabel() {
 		Level(6);
 		Ennemy[] enemies = All<Ennemy>();
 		Vector3[] before = enemies.Select(e => e.transform.position).ToArray();
@@ -107,7 +107,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J07_TouchingAnEnemyTradesBlowsUntilItDiesAndIsRemoved() {
+	public void TouchingAnEnemyTradesBlowsUntilItDiesAndIsRemoved() {
 		Level(1, 2);
 		Ennemy enemy = All<Ennemy>()[0];
 		RPGstuff foe = enemy.GetComponent<RPGstuff>();
@@ -124,7 +124,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J08_StandingOnASwordComparesAndESwapsIt() {
+	public void StandingOnASwordComparesAndESwapsIt() {
 		Level(1);
 		Equip sword = Drop<Equip>(0);
 		sword.attack = 5;
@@ -145,7 +145,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J09_EAddsTheAmmoStoodOn() {
+	public void EAddsTheAmmoStoodOn() {
 		Level(1);
 		Munitions ammo = Drop<Munitions>(2);
 		Frames(2);
@@ -156,7 +156,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J10_PotionHealsButNeverPastMaxHp() {
+	public void PotionHealsButNeverPastMaxHp() {
 		Level(1);
 		Stats.HP = 10;
 		Potions potion = Drop<Potions>(3);
@@ -174,7 +174,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J11_WalkingIntoAChestOpensItAndDropsLevelScaledLoot() {
+	public void WalkingIntoAChestOpensItAndDropsLevelScaledLoot() {
 		Level(1, 2);
 		Chest chest = All<Chest>()[0];
 		Vector3 at = chest.transform.position;
@@ -188,7 +188,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J12_TrapShotsTakeATwentiethOfMaxHp() {
+	public void TrapShotsTakeATwentiethOfMaxHp() {
 		Level(1, 4);
 		Trap trap = All<Trap>()[0];
 		Player.transform.position = trap.transform.position + trap.transform.forward * 3 + new Vector3(0, -0.2f, 0);
@@ -198,7 +198,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J13_EOnTheExitGoesToTheNextLevelKeepingStats() {
+	public void EOnTheExitGoesToTheNextLevelKeepingStats() {
 		Level(1);
 		Stats.attack = 7;
 		Stats.arm[0] = new Vector4(4, 0, 0, 0);
@@ -213,7 +213,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J14_DeathFadesToTheGameOverScreenAndERestarts() {
+	public void DeathFadesToTheGameOverScreenAndERestarts() {
 		Level(1);
 		Stats.HP = 0;
 		Frames(10);
@@ -232,7 +232,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J15_OneMusicPlaysTheLevelsTrackInTheMainSceneOnly() {
+	public void OneMusicPlaysTheLevelsTrackInTheMainSceneOnly() {
 		Title(1);
 		AudioSource music = GameObject.Find("MainBGM").GetComponent<AudioSource>();
 		Frames(1);
@@ -246,7 +246,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J16_ASoundPlaysAnotherClipThenGoesBackToItsOwn() {
+	public void ASoundPlaysAnotherClipThenGoesBackToItsOwn() {
 		Level(1);
 		SoundScript sound = Player.GetComponentInChildren<SoundScript>();
 		AudioSource source = sound.GetComponent<AudioSource>();
@@ -259,7 +259,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J17_BackgroundScrollsWithTheHeroAndSpritesFaceTheCamera() {
+	public void BackgroundScrollsWithTheHeroAndSpritesFaceTheCamera() {
 		Level(1);
 		Material background = GameObject.Find("Background").GetComponent<Renderer>().material;
 		Frames(30, KeyCode.UpArrow);
@@ -269,7 +269,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J18_EscapeGoesBackToTheTitleThenQuits() {
+	public void EscapeGoesBackToTheTitleThenQuits() {
 		Level(1);
 		Frames(1, KeyCode.Escape);
 		Assert.Equal("title", SceneManager.GetActiveScene().name);
